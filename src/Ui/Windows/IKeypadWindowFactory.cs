@@ -1,0 +1,23 @@
+using Ninject;
+using Ninject.Extensions.Factory;
+using BelnoBex.FlightSimulation.FsKeypad.EventMessages;
+using BelnoBex.FlightSimulation.FsKeypad.EventMessages.MessageData;
+using BelnoBex.FlightSimulation.FsKeypad.ItemActions;
+using BelnoBex.FlightSimulation.FsKeypad.Layouts;
+using BelnoBex.FlightSimulation.FsKeypad.SimVars;
+using BelnoBex.FlightSimulation.FsKeypad.Ui.Controls;
+
+namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
+{
+    /// <summary>
+    /// Defines methods for a factory that creates instances of <see cref="KeypadWindow"/>.
+    /// </summary>
+    /// <remarks>Ninject creates the implementation of this interface through the use of the factory extensions.</remarks>
+    public interface IKeypadWindowFactory
+    {
+        /// <summary>
+        /// Create an instance of <see cref="KeypadWindow"/>.
+        /// </summary>
+        KeypadWindow CreateKeypadWindow(Layout layout, bool enterEditMode);
+    }
+}
