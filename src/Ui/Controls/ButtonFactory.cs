@@ -41,9 +41,9 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Controls
                 AllowDrop = true
             };
 
-            // ButtonIds.None is handled here, so it never reaches the switch in CreateContent,
-            // which would throw for it.
-            if (buttonId == ButtonIds.None)
+            // ButtonIds.Placeholder is handled here, so it never reaches the switch in
+            // CreateContent, which would throw for it.
+            if (buttonId == ButtonIds.Placeholder)
             {
                 // The window background makes the spacer blend into the panel. FindResource throws
                 // if the key is missing from the application resources, and Application.Current

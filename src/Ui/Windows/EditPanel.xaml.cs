@@ -43,7 +43,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
         {
             var categories = Enum
                 .GetValues(typeof(ButtonIds))
-                .Cast<ButtonIds>().Where(i => i != ButtonIds.None)
+                .Cast<ButtonIds>().Where(i => i != ButtonIds.Placeholder)
                 .GroupBy(id => id.GetCategory())
                 .Select(g => (Name: g.Key, ButtonIds: g.Select(id => id)))
                 .OrderBy(c => c.Name);

@@ -1,10 +1,6 @@
 using Ninject;
 using Ninject.Extensions.Factory;
-using BelnoBex.FlightSimulation.FsKeypad.EventMessages;
-using BelnoBex.FlightSimulation.FsKeypad.EventMessages.MessageData;
-using BelnoBex.FlightSimulation.FsKeypad.ItemActions;
 using BelnoBex.FlightSimulation.FsKeypad.Layouts;
-using BelnoBex.FlightSimulation.FsKeypad.SimVars;
 using BelnoBex.FlightSimulation.FsKeypad.Ui.Controls;
 
 namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
