@@ -22,6 +22,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Layouts
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                 "FS-Keypad",
                 "Keypads");
+            Directory.CreateDirectory(this.mLayoutFolder);
         }
 
         /// <summary>
