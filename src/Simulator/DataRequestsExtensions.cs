@@ -1,5 +1,8 @@
 namespace BelnoBex.FlightSimulation.FsKeypad.Simulator;
 
+/// <summary>
+/// Tells which data requests depend on the simulator type.
+/// </summary>
 public static class DataRequestsExtensions
 {
     public static bool IsSimSpecific(this DataRequests request)
