@@ -13,10 +13,13 @@ namespace WpfScreenHelper
     public class Screen
     {
         private readonly System.Windows.Forms.Screen mScreen;
+        private readonly double mScale;
 
         private Screen(System.Windows.Forms.Screen screen)
         {
             mScreen = screen;
+            using var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
+            mScale = graphics.DpiX / 96.0;
         }
 
         public static IEnumerable<Screen> AllScreens => System.Windows.Forms.Screen.AllScreens.Select(s => new Screen(s));
@@ -29,11 +32,9 @@ namespace WpfScreenHelper
 
         public Rect WorkingArea => ToDeviceIndependent(mScreen.WorkingArea);
 
-        private static Rect ToDeviceIndependent(System.Drawing.Rectangle pixels)
+        private Rect ToDeviceIndependent(System.Drawing.Rectangle pixels)
         {
-            using var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
-            double scale = graphics.DpiX / 96.0;
-            return new Rect(pixels.X / scale, pixels.Y / scale, pixels.Width / scale, pixels.Height / scale);
+            return new Rect(pixels.X / mScale, pixels.Y / mScale, pixels.Width / mScale, pixels.Height / mScale);
         }
     }
 }
