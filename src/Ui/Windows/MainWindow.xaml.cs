@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
@@ -112,7 +111,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
 
         private void CreateShortcut(Layout layout)
         {
-            string exePath = Assembly.GetExecutingAssembly().Location;
+            string exePath = Environment.ProcessPath;
 
             // Creates the Windows Script Host shell object by CLSID through late-bound COM, so no
             // interop assembly is referenced.
