@@ -42,7 +42,11 @@ namespace BelnoBex.FlightSimulation.FsKeypad
 
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-            DownloadSimConnectClientLibrary(startupPath);
+            if (!DownloadSimConnectClientLibrary(startupPath))
+            {
+                return;
+            }
+
             mContainer = new StandardKernel(new ContainerBindings());
             CreateWindow(e.Args);
         }
@@ -80,7 +84,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad
 
         private bool CheckForUpdates(string[] args)
         {
-            var webClient = new ImpatientWebClient();
+            using var webClient = new ImpatientWebClient();
 
             try
             {
@@ -116,7 +120,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad
             var filename = uri.Segments.Last();
             var tempPath = Path.Combine(Path.GetTempPath(), filename);
 
-            var webClient = new ImpatientWebClient();
+            using var webClient = new ImpatientWebClient();
             Log.Information("Downloading latest version installer from {DownloadUrl}", url);
             Log.Debug("Temp file path is {TempFilePath}", tempPath);
             webClient.DownloadFile(uri, tempPath);
@@ -124,7 +128,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad
             Process.Start(tempPath, argString);
         }
 
-        private void DownloadSimConnectClientLibrary(string startupPath)
+        private bool DownloadSimConnectClientLibrary(string startupPath)
         {
             try
             {
@@ -136,11 +140,14 @@ namespace BelnoBex.FlightSimulation.FsKeypad
                         webClient.DownloadFile("https://fskeypad.example/Assets/Files/SimConnect.dll", libraryPath);
                     }
                 }
+
+                return true;
             }
             catch (Exception e)
             {
                 MessageBox.Show("Error downloading SimConnect client library: " + e.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 Shutdown(1);
+                return false;
             }
         }
 

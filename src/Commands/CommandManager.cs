@@ -15,6 +15,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Commands
     {
         private readonly ISimAdapter mSimAdapter;
         private readonly SimulatorState mSimulatorState;
+        private int mIdentCount;
         private const int SCRATCHPAD_MAX_LENGTH = 7;
         private const int IDENT_DURATION = 12000;
 
@@ -248,15 +249,20 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Commands
 
         /// <summary>
         /// The adapter is told to ident once. The local flag is then held true for IDENT_DURATION
-        /// milliseconds (12 s) and cleared afterwards. The handler is an async lambda run through
+        /// milliseconds (12 s) and cleared afterwards, unless a later ident has started meanwhile,
+        /// which then holds it for its own full duration. The handler is an async lambda run through
         /// Action, so Process returns at the first await without waiting for the delay.
         /// </summary>
         private async Task TriggerTransponderIdent()
         {
             mSimAdapter.SetTransponderIdent();
             mSimulatorState.TransponderIdent = true;
+            var identCount = ++mIdentCount;
             await Task.Delay(IDENT_DURATION);
-            mSimulatorState.TransponderIdent = false;
+            if (identCount == mIdentCount)
+            {
+                mSimulatorState.TransponderIdent = false;
+            }
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Microsoft.FlightSimulator.SimConnect;
 /// <summary>
 /// A client connection to the simulator, holding only the calls that the simulator adapter makes.
 /// </summary>
-public class SimConnect
+public class SimConnect : IDisposable
 {
     public const uint SIMCONNECT_UNUSED = uint.MaxValue;
     public const uint SIMCONNECT_OBJECT_ID_USER = 0;
@@ -29,6 +29,11 @@ public class SimConnect
 
     public void ReceiveMessage()
     {
+    }
+
+    public void Dispose()
+    {
+        Log.Information("SimConnect stand-in closed");
     }
 
     public void SubscribeToSystemEvent(Enum eventId, string systemEventName)
