@@ -93,8 +93,8 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Simulator
                     // HandleSimConnectEvents picks up.
                     mSimConnect = new SimConnect("FS-Keypad", mHandle, WM_USER_SIMCONNECT, null, 0);
                     // The state is set to Connected before the setup calls below. If any of them
-                    // throws, the catch releases the connection and puts it back to Disconnected, so
-                    // the next timer tick tries again from scratch.
+                    // throws, the catch releases the connection and puts it back to Disconnected,
+                    // so the next timer tick tries again from scratch.
                     mConnectionState = ConnectionState.Connected;
                     mSimulatorState.IsConnected = true;
                     SubscribeToEvents();
@@ -304,8 +304,8 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Simulator
             mSimulatorState.IsConnected = false;
             mConnectionState = ConnectionState.Disconnected;
             // After this, TransmitClientEvent, SetSimVar and SetSquawkBoxClientDataAreaByte do
-            // nothing until a new connection is made. The reconnect timer, still running, will try again because
-            // the state is now Disconnected.
+            // nothing until a new connection is made. The reconnect timer, still running, will try
+            // again because the state is now Disconnected.
             mSimConnect.Dispose();
             mSimConnect = null;
             Log.Information("Disconnected from simulator");
