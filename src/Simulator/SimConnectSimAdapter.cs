@@ -368,18 +368,18 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Simulator
                 // Values not listed below leave both flags as they were.
                 switch (state.Value)
                 {
-                    case (int)TransponderState.Stby:
+                    case (int)TransponderState.Off:
+                    case (int)TransponderState.Standby:
                     case (int)TransponderState.Test:
-                    case (int)TransponderState.On:
                         mSimulatorState.TransponderOn = false;
                         mSimulatorState.TransponderModeC = false;
                         break;
-                    case (int)TransponderState.ModeAlt:
+                    case (int)TransponderState.On:
                         mSimulatorState.TransponderOn = true;
                         mSimulatorState.TransponderModeC = false;
                         break;
-                    case (int)TransponderState.ModeAutomatic:
-                    case (int)TransponderState.Ident:
+                    case (int)TransponderState.Alt:
+                    case (int)TransponderState.Ground:
                         mSimulatorState.TransponderOn = true;
                         mSimulatorState.TransponderModeC = true;
                         break;
@@ -887,9 +887,9 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Simulator
             var turningOn = !mSimulatorState.TransponderOn;
             if (mSimulatorType == SimulatorType.Msfs)
             {
-                // On Msfs, turning the transponder on picks ModeAlt and turning it off picks Stby.
-                // The decision is based on the last state received, not on a fresh read.
-                SetSimVar(DataDefinitions.TransponderState, turningOn ? (int)TransponderState.ModeAlt : (int)TransponderState.Stby);
+                // On Msfs, turning the transponder on picks On and turning it off picks Off. The
+                // decision is based on the last state received, not on a fresh read.
+                SetSimVar(DataDefinitions.TransponderState, turningOn ? (int)TransponderState.On : (int)TransponderState.Off);
             }
             else
             {
@@ -904,9 +904,9 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Simulator
             var turningModeCOn = !mSimulatorState.TransponderModeC;
             if (mSimulatorType == SimulatorType.Msfs)
             {
-                // Turning Mode C on selects ModeAutomatic, and turning it off falls back to
-                // ModeAlt, which leaves the transponder on.
-                SetSimVar(DataDefinitions.TransponderState, turningModeCOn ? (int)TransponderState.ModeAutomatic : (int)TransponderState.ModeAlt);
+                // Turning Mode C on selects Alt, and turning it off falls back to On, which leaves
+                // the transponder on.
+                SetSimVar(DataDefinitions.TransponderState, turningModeCOn ? (int)TransponderState.Alt : (int)TransponderState.On);
             }
             else
             {

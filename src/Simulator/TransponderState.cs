@@ -1,32 +1,21 @@
 namespace BelnoBex.FlightSimulation.FsKeypad.Simulator;
 
 /// <summary>
-/// Values of the simulator's TRANSPONDER STATE variable, numbered as the simulator numbers them.
+/// Values of the simulator's TRANSPONDER STATE variable, named and numbered as the simulator names
+/// and numbers them.
 /// </summary>
 public enum TransponderState
 {
-    /// <summary>
-    /// The simulator's Off (0).
-    /// </summary>
-    Stby,
-    /// <summary>
-    /// The simulator's Standby (1).
-    /// </summary>
+    Off,
+    Standby,
     Test,
     /// <summary>
-    /// The simulator's Test (2).
+    /// Replying without altitude.
     /// </summary>
     On,
     /// <summary>
-    /// The simulator's On (3): replying without altitude.
+    /// Replying with altitude (Mode C).
     /// </summary>
-    ModeAlt,
-    /// <summary>
-    /// The simulator's Alt (4): replying with altitude (Mode C).
-    /// </summary>
-    ModeAutomatic,
-    /// <summary>
-    /// The simulator's Ground (5).
-    /// </summary>
-    Ident
+    Alt,
+    Ground
 }
