@@ -84,18 +84,18 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
 
         private string CreateCopyName(string name)
         {
-            string qName = name+" - Copy";
-            int    n     = 2;
+            string copyName = name+" - Copy";
+            int    n        = 2;
 
             // Tries "X - Copy", then "X - Copy (2)", "X - Copy (3)" and so on until no listed
             // layout has that name.
-            while (mLayouts.Any(l => l.Name==qName))
+            while (mLayouts.Any(l => l.Name==copyName))
             {
-                qName = string.Format("{0} - Copy ({1})", name, n);
+                copyName = string.Format("{0} - Copy ({1})", name, n);
                 n++;
             }
 
-            return qName;
+            return copyName;
         }
 
         private void CreateShortcutIconBorder_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -119,7 +119,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
             dynamic desktop   = shell.SpecialFolders.Item("Desktop");
             // Invalid filename characters are stripped from the name so the .lnk path stays valid;
             // the description below keeps the full name.
-            string  shortPath = (string)(desktop+"\\FS-Keypad - "+PrepareNameForFilename(layout.Name)+".lnk");
+            string  shortPath = desktop+"\\FS-Keypad - "+PrepareNameForFilename(layout.Name)+".lnk";
             dynamic shortcut  = shell.CreateShortcut(shortPath);
 
             shortcut.Description      = "FS-Keypad - "+layout.Name;
