@@ -178,12 +178,11 @@ public class SimulatorState : INotifyPropertyChanged
     public event PropertyChangedEventHandler? PropertyChanged;
 
     /// <summary>
-    /// The delegate is copied to a local first, so an unsubscribe between the null check and the
-    /// call cannot cause a null reference.
+    /// The null-conditional call reads the delegate once, so an unsubscribe between the null check
+    /// and the call cannot cause a null reference.
     /// </summary>
     protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
     {
-        var handler = PropertyChanged;
-        handler?.Invoke(this, eventArgs);
+        PropertyChanged?.Invoke(this, eventArgs);
     }
 }

@@ -45,7 +45,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
                 .GetValues(typeof(ButtonIds))
                 .Cast<ButtonIds>().Where(i => i != ButtonIds.Placeholder)
                 .GroupBy(id => id.GetCategory())
-                .Select(g => (Name: g.Key, ButtonIds: g.Select(id => id)))
+                .Select(g => (Name: g.Key, ButtonIds: g))
                 .OrderBy(c => c.Name);
 
             foreach (var category in categories)

@@ -225,7 +225,6 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
 
             // Add a window message hook.
             var helper = new WindowInteropHelper(this);
-            var handle = helper.Handle;
             var source = HwndSource.FromHwnd(helper.Handle);
             // The hook is what makes a move or resize get saved, in HwndMessageHook.
             source?.AddHook(HwndMessageHook);
