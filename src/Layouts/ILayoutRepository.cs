@@ -9,7 +9,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Layouts;
 /// </summary>
 public interface ILayoutRepository
 {
-    List<Layout> Findall();
+    List<Layout> FindAll();
     Layout Load(string path);
     Layout Create(string name);
     void Save(Layout layout);

@@ -29,7 +29,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Layouts
         /// Returns whatever could be read: if the folder can't be listed the error is logged and
         /// the list is empty, and files that fail to load are silently left out.
         /// </summary>
-        public List<Layout> Findall()
+        public List<Layout> FindAll()
         {
             var layouts = new List<Layout>();
 

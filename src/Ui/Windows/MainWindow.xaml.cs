@@ -42,7 +42,7 @@ namespace BelnoBex.FlightSimulation.FsKeypad.Ui.Windows
         /// </summary>
         private void Window_SourceInitialized(object sender, EventArgs e)
         {
-            foreach (var layout in mLayoutRepository.Findall().OrderBy(l => l.Name))
+            foreach (var layout in mLayoutRepository.FindAll().OrderBy(l => l.Name))
                 mLayouts.Add(layout);
         }
 
