@@ -137,7 +137,7 @@ public class SimulatorState : INotifyPropertyChanged
 
     public int Com1StandbyFrequency { get; set; }
 
-    public int     Com2StandbyFrequency { get; set; }
+    public int Com2StandbyFrequency { get; set; }
     public bool Com2Transmit { get; set; }
 
     public bool ComReceiveAll { get; set; }
